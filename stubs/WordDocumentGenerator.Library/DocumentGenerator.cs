@@ -92,15 +92,7 @@ namespace WordDocumentGenerator.Library
                 IgnorePlaceholderFound(name, openXmlElementDataContext);
             }
 
-            // A copy, because the handlers clone and remove siblings while the walk goes on.
-            foreach (var child in element.Elements().ToList())
-            {
-                SetContentInPlaceholders(new OpenXmlElementDataContext
-                {
-                    Element = child,
-                    DataContext = openXmlElementDataContext.DataContext
-                });
-            }
+            SetContentInChildren(element, openXmlElementDataContext.DataContext);
         }
 
         /// <summary>
@@ -111,12 +103,18 @@ namespace WordDocumentGenerator.Library
         {
             var clone = openXmlElementDataContext.Element.CloneNode(true);
             openXmlElementDataContext.Element.InsertBeforeSelf(clone);
-            foreach (var child in clone.Elements().ToList())
+            SetContentInChildren(clone, openXmlElementDataContext.DataContext);
+        }
+
+        private void SetContentInChildren(OpenXmlElement element, object dataContext)
+        {
+            // A copy, because the handlers clone and remove siblings while the walk goes on.
+            foreach (var child in element.Elements().ToList())
             {
                 SetContentInPlaceholders(new OpenXmlElementDataContext
                 {
                     Element = child,
-                    DataContext = openXmlElementDataContext.DataContext
+                    DataContext = dataContext
                 });
             }
         }
