@@ -297,8 +297,8 @@ namespace Book2Word
                     openXmlElementDataContext.Element.Remove();
                     break;
                 case PlaceholderScene:
-                    // Unlike the other cases there is no null check here; the container passes
-                    // Book.Chapters, so a JSON book without chapters throws.
+                    // Unlike the other cases there is no null check on the list here; a JSON book
+                    // without chapters passes a null data context, which the check above returns on.
                     foreach (var chapter in (openXmlElementDataContext.DataContext as List<Chapter>))
                     {
                         CloneElementAndSetContentInPlaceholders(
